@@ -1,0 +1,63 @@
+namespace Ludo
+{
+    using TMPro;
+    using UnityEngine;
+
+    public class LudoUtility : MonoBehaviour
+    {
+        public static LudoUtility Instance;
+        public static readonly string GAME_COMPLETED = "GAME_COMPLETED";
+        public static readonly string RED_SCORE = "RED_SCORE";
+        public static readonly string BOUNTY_ACTIVE = "BOUNTY_ACTIVE";
+
+        public static readonly string LudoMessage1 = "Pawn has finished!";
+        public static readonly string LudoMessage2 = "Game has been completed!";
+        public static readonly string LudoMessage3 = "There is already an active bounty!";
+        public static readonly string LudoMessage4 = "Select a bet amount first!";
+        public static readonly string LudoMessage5 = "Not enought wallet balance to place bounty!";
+        public static readonly string LudoMessage6 = "Bounty Ending this turn.";
+        public static readonly string LudoMessage7 = "Target has survived the bounty.";
+        public static readonly string LudoMessage8 = "Bounty has successfully been claimed.";
+        public static readonly string LudoMessage9 = "Bounty has been cleared.";
+        public static readonly string LudoMessage10 = "Bounty has been started.";
+        public static readonly string LudoMessage11 = "Bounty Cancelled!";
+        public static readonly string LudoMessage12 = "Skipped Turn";
+        public static readonly string LudoMessage13 = "Waiting for other players.";
+        
+        [Header("___PERSISTENT MESSAGE___")]
+
+        public LudoFaderMessage FadeMessage;
+        public TextMeshProUGUI FaderMessageText;
+
+        public GameObject PersistentMessageBox;
+        public TextMeshProUGUI PersistentMessageText;
+
+        private void Awake()
+        {
+            Instance = this;
+        }
+
+        string GetMessage(int LocaleID, string en)
+        {
+            return null;
+
+        }
+
+        public void ShowFaderMessage(string Message)
+        {
+        }
+
+        public void ShowPersistentMessage(string Message)
+        {
+        }
+
+        public void DisablePersistentMessage()
+        {
+            if ((bool)PersistentMessageText)
+                PersistentMessageText.text = "";
+
+            if ((bool)PersistentMessageBox)
+                PersistentMessageBox.SetActive(false);
+        }
+    }
+}
