@@ -66,7 +66,10 @@ namespace Ludo
             TurnWaitingForPawnToFinishMoving,
             TurnWaitingForOpponent,
             GameFinished,
-            WaitingForAction
+            WaitingForAction,
+            None,
+            // The loading delay before the first turn runs in WaitingForGameToStart.
+            GameIntializing = WaitingForGameToStart
         }
 
         public void AddDisconnectedPlayer(Player player)

@@ -682,7 +682,7 @@ namespace Ludo
 
                 //---
                 LudoUIManager.Instance.InitializeUI(1, LudoGameManager.Instance.LocalPlayer,
-                    LudoGameManager.Instance.Players[0], LudoGameManager.Instance.Players[1]);
+                    LudoGameManager.Instance.Players[1], LudoGameManager.Instance.Players[2]);
                 LudoGameManager.Instance.GameDataManager = new LudoGameDataManager(LudoGameManager.Instance.LocalPlayer,
                     LudoGameManager.Instance.Players[1],
                     LudoGameManager.Instance.Players[2]);
@@ -734,7 +734,7 @@ namespace Ludo
 
                 LudoUIManager.Instance.InitializeUI(2, LudoGameManager.Instance.Players[0],
                     LudoGameManager.Instance.LocalPlayer,
-                    LudoGameManager.Instance.Players[1]);
+                    LudoGameManager.Instance.Players[2]);
                 LudoGameManager.Instance.GameDataManager = new LudoGameDataManager(LudoGameManager.Instance.LocalPlayer,
                     LudoGameManager.Instance.Players[0],
                     LudoGameManager.Instance.Players[2]);

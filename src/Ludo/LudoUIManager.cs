@@ -617,20 +617,26 @@ namespace Ludo
         {
             if (RedPlayerID == _Player.PlayerId)
             {
-                
+                FloatScore(RedFloatingText, Score);
             }
             if (GreenPlayerID == _Player.PlayerId)
             {
-                
+                FloatScore(GreenFloatingText, Score);
             }
             if (YellowPlayerID == _Player.PlayerId)
             {
-                
+                FloatScore(YellowFloatingText, Score);
             }
             if (BluePlayerID == _Player.PlayerId)
             {
-                
+                FloatScore(BlueFloatingText, Score);
             }
+        }
+
+        void FloatScore(RectTransform FloatingText, int Score)
+        {
+            FloatingText.GetComponent<TextMeshProUGUI>().text = Score.ToString();
+            Lerp.LerpPosition(FloatingText, Vector2.zero, new Vector2(0, 50), 1f);
         }
 
         void UpdateTurnTimer()

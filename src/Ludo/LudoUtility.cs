@@ -45,10 +45,14 @@ namespace Ludo
 
         public void ShowFaderMessage(string Message)
         {
+            FaderMessageText.text = Message;
+            FadeMessage.FadeOut();
         }
 
         public void ShowPersistentMessage(string Message)
         {
+            PersistentMessageText.text = Message;
+            PersistentMessageBox.SetActive(true);
         }
 
         public void DisablePersistentMessage()

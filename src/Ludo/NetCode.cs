@@ -247,6 +247,12 @@ namespace Ludo
         [PunRPC]
         public void OnDataUpdateRemoteEvent(object[] SyncData)
         {
+            // The first four entries are the steps of pawns 1 to 4, the fifth is their owner's id.
+            string PlayerID = SyncData[4].ToString();
+            for (int i = 0; i < 4; i++)
+            {
+                LudoGameManager.Instance.SyncPawnAfterTurn(PlayerID, i, int.Parse(SyncData[i].ToString()));
+            }
         }
     }
 }
