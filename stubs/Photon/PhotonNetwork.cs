@@ -12,7 +12,7 @@ namespace Photon.Pun
         public static Player LocalPlayer => PhotonServer.Local;
         public static Room CurrentRoom => PhotonServer.Current;
         public static bool InRoom => PhotonServer.Current != null;
-        public static Player MasterClient => InRoom ? CurrentRoom.Master : null;
+        public static Player MasterClient => CurrentRoom?.Master;
         public static bool IsMasterClient => InRoom && CurrentRoom.Master == LocalPlayer;
 
         public static string NickName
@@ -30,30 +30,22 @@ namespace Photon.Pun
 
         public static void Disconnect()
         {
-            if (!IsConnected)
-            {
-                return;
-            }
-            if (InRoom)
+            if (IsConnected)
             {
                 Leave();
+                PhotonServer.Connected = false;
+                PhotonServer.Enqueue(target => target.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
             }
-            PhotonServer.Connected = false;
-            PhotonServer.Enqueue(target => target.OnDisconnected(DisconnectCause.DisconnectByClientLogic));
         }
 
         /// <summary>Joins an open, visible room with room left whose properties hold every filter (maxPlayers 0: any).</summary>
         public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers)
         {
-            if (!CanMatch("JoinRandomRoom"))
-            {
-                return false;
-            }
+            if (!CanMatch("JoinRandomRoom")) return false;
             foreach (Room room in PhotonServer.Rooms)
             {
-                if (room.IsOpen && room.IsVisible && !room.IsFull &&
-                    (expectedMaxPlayers == 0 || room.MaxPlayers == expectedMaxPlayers) &&
-                    Matches(room.CustomProperties, expectedCustomRoomProperties))
+                if (room.IsOpen && room.IsVisible && !room.IsFull && (expectedMaxPlayers == 0 || room.MaxPlayers == expectedMaxPlayers) &&
+                    Matches(room.CustomProperties, expectedCustomRoomProperties ?? new Hashtable()))
                 {
                     Join(room);
                     return true;
@@ -63,12 +55,10 @@ namespace Photon.Pun
             return true;
         }
 
+        /// <summary>Creates and joins a room (a null name gets a unique one); a taken name fails.</summary>
         public static bool CreateRoom(string roomName, RoomOptions roomOptions = null)
         {
-            if (!CanMatch("CreateRoom"))
-            {
-                return false;
-            }
+            if (!CanMatch("CreateRoom")) return false;
             if (roomName != null && PhotonServer.Find(roomName) != null)
             {
                 PhotonServer.Enqueue(target => target.OnCreateRoomFailed(32766, "A game with the specified id already exist."));
@@ -82,22 +72,21 @@ namespace Photon.Pun
 
         public static bool JoinRoom(string roomName)
         {
-            if (!CanMatch("JoinRoom"))
-            {
-                return false;
-            }
+            if (!CanMatch("JoinRoom")) return false;
             Room room = PhotonServer.Find(roomName);
-            if (room == null || !room.IsOpen || room.IsFull)
+            if (room == null) PhotonServer.Enqueue(target => target.OnJoinRoomFailed(32758, "Game does not exist"));
+            else if (!room.IsOpen || room.IsFull)
             {
-                short code = room == null ? (short)32758 : !room.IsOpen ? (short)32764 : (short)32765;
-                string message = room == null ? "Game does not exist" : !room.IsOpen ? "Game closed" : "Game full";
-                PhotonServer.Enqueue(target => target.OnJoinRoomFailed(code, message));
-                return true;
+                PhotonServer.Enqueue(target => target.OnJoinRoomFailed(room.IsOpen ? (short)32765 : (short)32764, room.IsOpen ? "Game full" : "Game closed"));
             }
-            Join(room);
+            else
+            {
+                Join(room);
+            }
             return true;
         }
 
+        /// <summary>Leaves the room; as in PUN, the client then gets back to the master server.</summary>
         public static bool LeaveRoom(bool becomeInactive = true)
         {
             if (!InRoom)
@@ -113,25 +102,16 @@ namespace Photon.Pun
 
         private static bool CanMatch(string operation)
         {
-            if (!IsConnected || InRoom)
-            {
-                Debug.LogError(operation + "() failed: the client is " + (InRoom ? "already in a room." : "not connected."));
-                return false;
-            }
-            return true;
+            if (IsConnected && !InRoom) return true;
+            Debug.LogError(operation + "() failed: the client is " + (InRoom ? "already in a room." : "not connected."));
+            return false;
         }
 
         private static bool Matches(Hashtable properties, Hashtable filters)
         {
-            if (filters != null)
+            foreach (var filter in filters)
             {
-                foreach (var filter in filters)
-                {
-                    if (!properties.ContainsKey(filter.Key) || !Equals(properties[filter.Key], filter.Value))
-                    {
-                        return false;
-                    }
-                }
+                if (!properties.ContainsKey(filter.Key) || !Equals(properties[filter.Key], filter.Value)) return false;
             }
             return true;
         }
@@ -145,8 +125,11 @@ namespace Photon.Pun
 
         private static void Leave()
         {
-            PhotonServer.Exit(CurrentRoom, LocalPlayer);
-            PhotonServer.Current = null;
+            if (InRoom)
+            {
+                PhotonServer.Exit(CurrentRoom, LocalPlayer);
+                PhotonServer.Current = null;
+            }
         }
     }
 }

@@ -11,8 +11,8 @@ namespace Photon.Pun
     public static class PhotonServer
     {
         private static readonly List<Room> rooms = new List<Room>();
-        private static readonly List<KeyValuePair<int, Action<MonoBehaviourPunCallbacks>>> queue =
-            new List<KeyValuePair<int, Action<MonoBehaviourPunCallbacks>>>();
+        private static readonly List<(int Frame, Action<MonoBehaviourPunCallbacks> Call)> queue =
+            new List<(int, Action<MonoBehaviourPunCallbacks>)>();
         private static int nextUser;
         private static int nextRoom;
         private static PhotonHandler handler;
@@ -22,10 +22,7 @@ namespace Photon.Pun
         internal static Room Current;
         internal static Player Local;
 
-        static PhotonServer()
-        {
-            Reset();
-        }
+        static PhotonServer() => Reset();
 
         /// <summary>Every room on the server, for display.</summary>
         public static IEnumerable<Room> Rooms => rooms.ToArray();
@@ -39,62 +36,42 @@ namespace Photon.Pun
             Current = null;
             nextUser = 1;
             nextRoom = 1;
-            Local = NewPlayer(null);
-            if (handler)
-            {
-                UnityEngine.Object.Destroy(handler.gameObject);
-            }
-            handler = null;
+            Local = NewPlayer("");
+            if (handler) UnityEngine.Object.Destroy(handler.gameObject);
         }
 
         /// <summary>
-        /// A remote player joins the local client's room (roomName null) or the named room, which is made open and
-        /// not visible if it does not exist. Returns null if there is no such room to join or it is closed or full.
+        /// A remote player joins the local client's room (roomName null) or the named room, made open and not visible
+        /// with maxPlayers if it does not exist. Returns null (and logs) if there is no room to join or it is closed or full.
         /// </summary>
         public static Player RemoteJoin(string nickName, string roomName = null, byte maxPlayers = 4)
         {
             Room room = roomName == null ? Current : Find(roomName);
-            if (room == null && roomName == null)
-            {
-                Debug.Log("RemoteJoin: the local client is in no room.");
-                return null;
-            }
-            if (room == null)
+            if (room == null && roomName != null)
             {
                 room = new Room(roomName, maxPlayers, true, false);
                 rooms.Add(room);
             }
-            if (!room.IsOpen || room.IsFull)
+            if (room == null || !room.IsOpen || room.IsFull)
             {
-                Debug.Log("RemoteJoin: room " + room.Name + " is " + (room.IsOpen ? "full." : "closed."));
+                Debug.Log(room == null ? "RemoteJoin: the local client is in no room." : "RemoteJoin: room " + room.Name + " is " + (room.IsOpen ? "full." : "closed."));
                 return null;
             }
             Player player = NewPlayer(nickName);
             Enter(room, player);
-            if (room == Current)
-            {
-                Enqueue(target => target.OnPlayerEnteredRoom(player));
-            }
+            if (room == Current) Enqueue(target => target.OnPlayerEnteredRoom(player));
             return player;
         }
 
-        /// <summary>The remote player with that nick name leaves its room; false if there is none.</summary>
+        /// <summary>The remote player with that nick name leaves its room (false if there is none).</summary>
         public static bool RemoteLeave(string nickName)
         {
-            foreach (Room room in rooms)
-            {
-                Player player = room.Players.Values.FirstOrDefault(p => p != Local && p.NickName == nickName);
-                if (player != null)
-                {
-                    Exit(room, player);
-                    if (room == Current)
-                    {
-                        Enqueue(target => target.OnPlayerLeftRoom(player));
-                    }
-                    return true;
-                }
-            }
-            return false;
+            Room room = rooms.FirstOrDefault(r => r.Players.Values.Any(p => p != Local && p.NickName == nickName));
+            if (room == null) return false;
+            Player player = room.Players.Values.First(p => p != Local && p.NickName == nickName);
+            Exit(room, player);
+            if (room == Current) Enqueue(target => target.OnPlayerLeftRoom(player));
+            return true;
         }
 
         internal static Room Find(string name) => rooms.FirstOrDefault(r => r.Name == name);
@@ -106,12 +83,9 @@ namespace Photon.Pun
                 name = "Room#" + nextRoom++;
             }
             Room room = new Room(name, options.MaxPlayers, options.IsOpen, options.IsVisible);
-            if (options.CustomRoomProperties != null)
+            foreach (KeyValuePair<object, object> entry in options.CustomRoomProperties ?? new ExitGames.Client.Photon.Hashtable())
             {
-                foreach (KeyValuePair<object, object> entry in options.CustomRoomProperties)
-                {
-                    room.CustomProperties[entry.Key] = entry.Value;
-                }
+                room.CustomProperties[entry.Key] = entry.Value;
             }
             rooms.Add(room);
             return room;
@@ -123,18 +97,16 @@ namespace Photon.Pun
             room.Players[player.ActorNumber] = player;
         }
 
+        // A room with nobody left is removed.
         internal static void Exit(Room room, Player player)
         {
             room.Players.Remove(player.ActorNumber);
-            if (room.Players.Count == 0)
-            {
-                rooms.Remove(room);
-            }
+            if (room.Players.Count == 0) rooms.Remove(room);
         }
 
         internal static void Enqueue(Action<MonoBehaviourPunCallbacks> callback)
         {
-            queue.Add(new KeyValuePair<int, Action<MonoBehaviourPunCallbacks>>(Time.frameCount, callback));
+            queue.Add((Time.frameCount, callback));
             if (!handler)
             {
                 GameObject holder = new GameObject("PhotonHandler");
@@ -143,22 +115,20 @@ namespace Photon.Pun
             }
         }
 
-        // Runs the callbacks queued on an earlier frame; those they queue wait for the next frame.
+        // Runs, for every registered target still alive, the callbacks queued on an earlier frame; those that they
+        // queue wait for the next frame. An exception is logged and ends that one callback, as in PUN's handler.
         internal static void Dispatch()
         {
-            var due = queue.Where(entry => entry.Key < Time.frameCount).ToList();
-            queue.RemoveAll(entry => entry.Key < Time.frameCount);
+            var due = queue.Where(entry => entry.Frame < Time.frameCount).ToList();
+            queue.RemoveAll(entry => entry.Frame < Time.frameCount);
             foreach (var entry in due)
             {
                 Targets.RemoveAll(target => target == null);
                 try
                 {
-                    foreach (MonoBehaviourPunCallbacks target in Targets.ToArray())
+                    foreach (MonoBehaviourPunCallbacks target in Targets.ToArray().Where(target => target != null))
                     {
-                        if (target != null)
-                        {
-                            entry.Value(target);
-                        }
+                        entry.Call(target);
                     }
                 }
                 catch (Exception e)
@@ -168,18 +138,11 @@ namespace Photon.Pun
             }
         }
 
-        private static Player NewPlayer(string nickName)
-        {
-            string userId = "user" + nextUser++;
-            return new Player(userId, nickName ?? "");
-        }
+        private static Player NewPlayer(string nickName) => new Player("user" + nextUser++, nickName);
     }
 
     internal sealed class PhotonHandler : MonoBehaviour
     {
-        private void Update()
-        {
-            PhotonServer.Dispatch();
-        }
+        private void Update() => PhotonServer.Dispatch();
     }
 }

@@ -28,14 +28,8 @@ namespace Photon.Pun
         {
             get
             {
-                if (view == null)
-                {
-                    view = GetComponent<PhotonView>();
-                }
-                if (view == null)
-                {
-                    view = gameObject.AddComponent<PhotonView>();
-                }
+                if (view == null) view = GetComponent<PhotonView>();
+                if (view == null) view = gameObject.AddComponent<PhotonView>();
                 return view;
             }
         }
@@ -46,10 +40,7 @@ namespace Photon.Pun
     {
         public virtual void OnEnable()
         {
-            if (!PhotonServer.Targets.Contains(this))
-            {
-                PhotonServer.Targets.Add(this);
-            }
+            if (!PhotonServer.Targets.Contains(this)) PhotonServer.Targets.Add(this);
         }
 
         public virtual void OnDisable()
@@ -89,10 +80,7 @@ namespace Photon.Pun
             foreach (MonoBehaviour component in gameObject.GetComponents<MonoBehaviour>())
             {
                 MethodInfo method = FindRpc(component.GetType(), methodName);
-                if (method == null)
-                {
-                    continue;
-                }
+                if (method == null) continue;
                 found = true;
                 ParameterInfo[] declared = method.GetParameters();
                 object[] arguments = parameters;
@@ -108,10 +96,7 @@ namespace Photon.Pun
                 }
                 method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, arguments, null);
             }
-            if (!found)
-            {
-                Debug.LogError("RPC method '" + methodName + "' not found on " + gameObject.name + ".");
-            }
+            if (!found) Debug.LogError("RPC method '" + methodName + "' not found on " + gameObject.name + ".");
         }
 
         private static MethodInfo FindRpc(Type type, string methodName)
@@ -121,10 +106,7 @@ namespace Photon.Pun
                 MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public |
                         BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .FirstOrDefault(m => m.Name == methodName && m.IsDefined(typeof(PunRPC), true));
-                if (method != null)
-                {
-                    return method;
-                }
+                if (method != null) return method;
             }
             return null;
         }

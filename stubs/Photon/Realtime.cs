@@ -66,10 +66,7 @@ namespace Photon.Realtime
         public bool SetCustomProperties(Hashtable propertiesToSet)
         {
             Hashtable changed = new Hashtable(propertiesToSet);
-            foreach (KeyValuePair<object, object> entry in changed)
-            {
-                CustomProperties[entry.Key] = entry.Value;
-            }
+            foreach (KeyValuePair<object, object> entry in changed) CustomProperties[entry.Key] = entry.Value;
             if (PhotonNetwork.CurrentRoom == this)
             {
                 PhotonServer.Enqueue(target => target.OnRoomPropertiesUpdate(changed));

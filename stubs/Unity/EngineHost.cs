@@ -56,7 +56,8 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.now += frameStep;
-            foreach (MonoBehaviour b in Behaviours())
+            List<MonoBehaviour> behaviours = Behaviours();
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (!b.started && Runs(b))
                 {
@@ -64,7 +65,7 @@ namespace UnityEngine
                     Send(b, "Start");
                 }
             }
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (b.started && Runs(b)) Send(b, "Update");
             }
@@ -196,7 +197,7 @@ namespace UnityEngine
         internal static void Send(Component c, string message, params object[] args)
         {
             if (!(c is MonoBehaviour)) return;
-            MethodInfo m = FindMethod(c.GetType(), message, args.Select(a => a.GetType()).ToArray());
+            MethodInfo m = FindMethod(c.GetType(), message, args.Length == 0 ? Type.EmptyTypes : args.Select(a => a.GetType()).ToArray());
             if (m != null) Call(c, m, args.Length == 0 ? null : args);
         }
 

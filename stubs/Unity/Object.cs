@@ -213,7 +213,7 @@ namespace UnityEngine
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
-        internal Vector3 eulerAngles;
+        public Vector3 eulerAngles { get; set; }
 
         internal Transform() { }
 
