@@ -126,10 +126,7 @@ namespace Photon.Pun
                 Targets.RemoveAll(target => target == null);
                 try
                 {
-                    foreach (MonoBehaviourPunCallbacks target in Targets.ToArray().Where(target => target != null))
-                    {
-                        entry.Call(target);
-                    }
+                    foreach (MonoBehaviourPunCallbacks target in Targets.ToArray().Where(target => target != null)) entry.Call(target);
                 }
                 catch (Exception e)
                 {

@@ -16,9 +16,7 @@ namespace Photon.Pun
     }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class PunRPC : Attribute
-    {
-    }
+    public class PunRPC : Attribute { }
 
     public class MonoBehaviourPun : MonoBehaviour
     {
@@ -43,10 +41,7 @@ namespace Photon.Pun
             if (!PhotonServer.Targets.Contains(this)) PhotonServer.Targets.Add(this);
         }
 
-        public virtual void OnDisable()
-        {
-            PhotonServer.Targets.Remove(this);
-        }
+        public virtual void OnDisable() => PhotonServer.Targets.Remove(this);
 
         public virtual void OnConnectedToMaster() { }
         public virtual void OnDisconnected(DisconnectCause cause) { }
