@@ -53,11 +53,6 @@ public static class SceneBuilder
         FindField(target.GetType(), field).SetValue(target, value);
     }
 
-    public static T Get<T>(object target, string field)
-    {
-        return (T) FindField(target.GetType(), field).GetValue(target);
-    }
-
     static FieldInfo FindField(Type type, string field)
     {
         for (; type != null; type = type.BaseType)
