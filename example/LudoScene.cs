@@ -6,7 +6,6 @@
  */
 using System;
 using Ludo;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneBuilder;

@@ -45,7 +45,7 @@ namespace Photon.Pun
             foreach (Room room in PhotonServer.Rooms)
             {
                 if (room.IsOpen && room.IsVisible && !room.IsFull && (expectedMaxPlayers == 0 || room.MaxPlayers == expectedMaxPlayers) &&
-                    Matches(room.CustomProperties, expectedCustomRoomProperties ?? new Hashtable()))
+                    Matches(room.CustomProperties, expectedCustomRoomProperties))
                 {
                     Join(room);
                     return true;
@@ -56,7 +56,7 @@ namespace Photon.Pun
         }
 
         /// <summary>Creates and joins a room (a null name gets a unique one); a taken name fails.</summary>
-        public static bool CreateRoom(string roomName, RoomOptions roomOptions = null)
+        public static bool CreateRoom(string roomName, RoomOptions roomOptions)
         {
             if (!CanMatch("CreateRoom")) return false;
             if (roomName != null && PhotonServer.Find(roomName) != null)
@@ -64,7 +64,7 @@ namespace Photon.Pun
                 PhotonServer.Enqueue(target => target.OnCreateRoomFailed(32766, "A game with the specified id already exist."));
                 return true;
             }
-            Room room = PhotonServer.Create(roomName, roomOptions ?? new RoomOptions());
+            Room room = PhotonServer.Create(roomName, roomOptions);
             PhotonServer.Enqueue(target => target.OnCreatedRoom());
             Join(room);
             return true;

@@ -42,14 +42,14 @@ namespace Photon.Pun
 
         /// <summary>
         /// A remote player joins the local client's room (roomName null) or the named room, made open and not visible
-        /// with maxPlayers if it does not exist. Returns null (and logs) if there is no room to join or it is closed or full.
+        /// for 4 players if it does not exist. Returns null (and logs) if there is no room to join or it is closed or full.
         /// </summary>
-        public static Player RemoteJoin(string nickName, string roomName = null, byte maxPlayers = 4)
+        public static Player RemoteJoin(string nickName, string roomName)
         {
             Room room = roomName == null ? Current : Find(roomName);
             if (room == null && roomName != null)
             {
-                room = new Room(roomName, maxPlayers, true, false);
+                room = new Room(roomName, 4, true, false);
                 rooms.Add(room);
             }
             if (room == null || !room.IsOpen || room.IsFull)
@@ -83,7 +83,7 @@ namespace Photon.Pun
                 name = "Room#" + nextRoom++;
             }
             Room room = new Room(name, options.MaxPlayers, options.IsOpen, options.IsVisible);
-            foreach (KeyValuePair<object, object> entry in options.CustomRoomProperties ?? new ExitGames.Client.Photon.Hashtable())
+            foreach (KeyValuePair<object, object> entry in options.CustomRoomProperties)
             {
                 room.CustomProperties[entry.Key] = entry.Value;
             }

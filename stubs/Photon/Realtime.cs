@@ -9,7 +9,6 @@ namespace Photon.Realtime
 {
     public enum DisconnectCause
     {
-        None,
         DisconnectByClientLogic
     }
 

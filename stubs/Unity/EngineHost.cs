@@ -6,9 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine.EventSystems;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -78,7 +76,7 @@ namespace UnityEngine
             }
             foreach (Coroutine co in coroutines.ToArray())
             {
-                if (!co.done && Time.frameCount > co.frame && Time.now + Epsilon >= co.resumeAt && (co.waitFor == null || co.waitFor.done)) Step(co);
+                if (!co.done && Time.frameCount > co.frame && Time.now + Epsilon >= co.resumeAt) Step(co);
             }
             coroutines.RemoveAll(c => c.done);
         }
@@ -136,7 +134,7 @@ namespace UnityEngine
 
         /// <summary>
         /// A click on the named active object: nothing if its Graphic is no raycast target or a Canvas
-        /// above it is disabled; otherwise its interactable Button's onClick and its IPointerClickHandlers
+        /// above it is disabled; otherwise its enabled Button's onClick and its IPointerClickHandlers
         /// run (on the nearest object up the hierarchy that has any). True if something received it.
         /// </summary>
         public static bool Click(string name)
@@ -153,7 +151,7 @@ namespace UnityEngine
             for (Transform t = target.transform; t != null; t = t.parentT)
             {
                 Button button = t.GetComponent<Button>();
-                bool pressed = button != null && button.enabled && button.interactable;
+                bool pressed = button != null && button.enabled;
                 IPointerClickHandler[] handlers = t.gameObject.GetComponents<IPointerClickHandler>()
                     .Where(h => !(h is Behaviour b) || b.enabled).ToArray();
                 if (!pressed && handlers.Length == 0) continue;
@@ -284,15 +282,6 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
         }
 
-        internal static void DestroyComponent(Component c)
-        {
-            if (c is Transform) return;
-            Disable(c);
-            if (c.awoken) Send(c, "OnDestroy");
-            c.gameObject.components.Remove(c);
-            Forget(c);
-        }
-
         static void Forget(Component c)
         {
             c.destroyed = true;
@@ -308,8 +297,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Step(co);
             return co;
@@ -323,74 +311,51 @@ namespace UnityEngine
             }
         }
 
-        // Runs the routine up to its next yield; a yielded IEnumerator runs nested.
+        // Runs the routine up to its next yield (null or WaitForSeconds).
         static void Step(Coroutine co)
         {
-            while (!co.done)
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e)
             {
-                IEnumerator top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                    co.done = true;
-                    return;
-                }
-                if (co.done) return;
-                if (!more)
-                {
-                    co.stack.Pop();
-                    co.done = co.stack.Count == 0;
-                    continue;
-                }
-                object yielded = top.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    co.stack.Push(nested);
-                    continue;
-                }
-                co.frame = Time.frameCount;
-                co.resumeAt = yielded is WaitForSeconds wait ? Time.now + wait.seconds : 0;
-                co.waitFor = yielded as Coroutine;
+                Debug.LogError(e);
+                co.done = true;
                 return;
             }
+            if (co.done) return;
+            if (!more)
+            {
+                co.done = true;
+                return;
+            }
+            co.frame = Time.frameCount;
+            co.resumeAt = co.routine.Current is WaitForSeconds wait ? Time.now + wait.seconds : 0;
         }
 
-        // Like Unity's serializer: null serialized strings, arrays, lists and [Serializable] classes get
-        // an empty value; references to UnityEngine.Object stay null.
-        internal static void FillSerialized(object target, int depth)
+        // Like Unity's serializer: null serialized strings, arrays and lists get an empty value; references
+        // to UnityEngine.Object stay null.
+        internal static void FillSerialized(object target)
         {
             for (Type t = target.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(AllInstance))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                     if (f.GetValue(target) != null) continue;
-                    object value = EmptyValue(f.FieldType, depth);
+                    object value = EmptyValue(f.FieldType);
                     if (value != null) f.SetValue(target, value);
                 }
             }
         }
 
-        static object EmptyValue(Type type, int depth)
+        static object EmptyValue(Type type)
         {
             if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-            if (IsList(type)) return Activator.CreateInstance(type);
-            if (depth >= 7 || !IsSerializableClass(type) || type.GetConstructor(AllInstance & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) == null) return null;
-            object value = Activator.CreateInstance(type, nonPublic: true);
-            FillSerialized(value, depth + 1);
-            return value;
+            return IsList(type) ? Activator.CreateInstance(type) : null;
         }
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
-
-        static bool IsSerializableClass(Type t)
-        {
-            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) &&
-                   !typeof(Delegate).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true;
-        }
 
         internal static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
@@ -420,38 +385,28 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(AllInstance)) f.SetValue(copy, Remap(f.GetValue(source), map, 0));
+                foreach (FieldInfo f in t.GetFields(AllInstance)) f.SetValue(copy, Remap(f.GetValue(source), map));
             }
             if (source is Behaviour b) ((Behaviour)copy).enabledSelf = b.enabledSelf;
         }
 
-        static object Remap(object value, Dictionary<Object, Object> map, int depth)
+        static object Remap(object value, Dictionary<Object, Object> map)
         {
             switch (value)
             {
-                case null:
-                    return null;
                 case Object o:
                     return map.TryGetValue(o, out Object mapped) ? mapped : o;
-                case UnityEventBase e:
-                    return Activator.CreateInstance(e.GetType(), nonPublic: true);
                 case Array array:
                     Array newArray = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                    for (int i = 0; i < array.Length; i++) newArray.SetValue(Remap(array.GetValue(i), map, depth), i);
+                    for (int i = 0; i < array.Length; i++) newArray.SetValue(Remap(array.GetValue(i), map), i);
                     return newArray;
                 case IList list when IsList(value.GetType()):
                     var newList = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list) newList.Add(Remap(item, map, depth));
+                    foreach (object item in list) newList.Add(Remap(item, map));
                     return newList;
+                default:
+                    return value;
             }
-            Type type = value.GetType();
-            if (depth >= 7 || !IsSerializableClass(type)) return value;
-            object copy = RuntimeHelpers.GetUninitializedObject(type);
-            for (Type t = type; t != null; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(AllInstance)) f.SetValue(copy, Remap(f.GetValue(value), map, depth + 1));
-            }
-            return copy;
         }
     }
 }

@@ -21,15 +21,13 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 
         // Approximate equality, as in Unity.
         public static bool operator ==(Vector2 a, Vector2 b)
         {
-            Vector2 d = a - b;
-            return d.x * d.x + d.y * d.y < 9.99999944E-11f;
+            float dx = a.x - b.x, dy = a.y - b.y;
+            return dx * dx + dy * dy < 9.99999944E-11f;
         }
 
         public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
@@ -66,17 +64,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-
-        public static bool operator ==(Vector3 a, Vector3 b)
-        {
-            Vector3 d = a - b;
-            return d.x * d.x + d.y * d.y + d.z * d.z < 9.99999944E-11f;
-        }
-
-        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public override bool Equals(object other) => other is Vector3 v && x == v.x && y == v.y && z == v.z;
 
@@ -94,10 +82,6 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
-
-        public Color(float r, float g, float b) : this(r, g, b, 1) { }
-
-        public static Color white => new Color(1, 1, 1);
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -128,9 +112,6 @@ namespace UnityEngine
 
         /// <summary>An int from minInclusive up to maxExclusive - 1 (minInclusive if the range is empty).</summary>
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : random.Next(minInclusive, maxExclusive);
-
-        /// <summary>A float between min and max, both included.</summary>
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)random.NextDouble() * (maxInclusive - minInclusive);
     }
 
     public static class Time
@@ -139,8 +120,6 @@ namespace UnityEngine
 
         /// <summary>The fixed frame step, EngineHost.FrameStep.</summary>
         public static float deltaTime => EngineHost.FrameStep;
-
-        public static float time => (float)now;
 
         public static int frameCount { get; internal set; }
     }

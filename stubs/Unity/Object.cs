@@ -32,26 +32,21 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (!obj) return;
-            if (obj is GameObject go) EngineHost.DestroyObject(go);
-            else if (obj is Component c) EngineHost.DestroyComponent(c);
-            else obj.destroyed = true;
+            if (obj is GameObject go && go) EngineHost.DestroyObject(go);
         }
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) EngineHost.SetScene(go, null);
+            if (target is GameObject go) EngineHost.SetScene(go, null);
         }
 
         /// <summary>
-        /// Clones a GameObject (or a component's GameObject) with its children and components; references
-        /// inside the clone to the original hierarchy point at the clone's counterparts.
+        /// Clones a component's GameObject with its children and components; references inside the clone to
+        /// the original hierarchy point at the clone's counterparts.
         /// </summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return (T)original.MemberwiseClone();
+            GameObject source = (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject clone = EngineHost.CloneTree(source, null, map);
             clone.name = source.name + "(Clone)";
@@ -111,10 +106,9 @@ namespace UnityEngine
             {
                 if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             }
-            if (typeof(Transform).IsAssignableFrom(componentType)) return transform;
             var c = (Component)Activator.CreateInstance(componentType, nonPublic: true);
             c.gameObject = this;
-            EngineHost.FillSerialized(c, 0);
+            EngineHost.FillSerialized(c);
             components.Add(c);
             if (activeInHierarchy) EngineHost.Wake(c);
             return c;
@@ -179,18 +173,7 @@ namespace UnityEngine
     {
         internal bool enabledSelf = true;
 
-        public bool enabled
-        {
-            get => enabledSelf;
-            set
-            {
-                if (enabledSelf == value) return;
-                enabledSelf = value;
-                if (gameObject == null || !awoken) return;
-                if (value && gameObject.activeInHierarchy) EngineHost.Wake(this);
-                else if (!value) EngineHost.Disable(this);
-            }
-        }
+        public bool enabled { get => enabledSelf; set => enabledSelf = value; }
     }
 
     public class MonoBehaviour : Behaviour
@@ -217,9 +200,7 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public Transform parent { get => parentT; set => SetParent(value); }
-
-        public int childCount => children.Count;
+        public Transform parent => parentT;
 
         public Vector3 localPosition { get; set; }
 
@@ -279,23 +260,20 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds) => this.seconds = seconds;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done;
         internal int frame;
         internal double resumeAt;
-        internal Coroutine waitFor;
 
         internal Coroutine() { }
     }

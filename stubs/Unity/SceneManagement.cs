@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal AsyncOperation() { }
 
@@ -23,8 +23,6 @@ namespace UnityEngine.SceneManagement
 
     public struct Scene
     {
-        public string name { get; internal set; }
-
         public bool isLoaded { get; internal set; }
     }
 
@@ -43,7 +41,7 @@ namespace UnityEngine.SceneManagement
         public static void RegisterScene(string name, Action build) => builders[name] = build;
 
         /// <summary>Builds the scene at once; Single first unloads every other scene.</summary>
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!builders.TryGetValue(sceneName, out Action build))
             {
@@ -74,7 +72,7 @@ namespace UnityEngine.SceneManagement
             return new AsyncOperation();
         }
 
-        public static Scene GetSceneByName(string name) => new Scene { name = name, isLoaded = loaded.Contains(name) };
+        public static Scene GetSceneByName(string name) => new Scene { isLoaded = loaded.Contains(name) };
 
         static void Unload(string sceneName)
         {

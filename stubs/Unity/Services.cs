@@ -20,15 +20,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
-        public static void SetFloat(string key, float value) => values[key] = value;
-
-        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-
         public static void SetString(string key, string value) => values[key] = value;
 
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-
-        public static bool HasKey(string key) => values.ContainsKey(key);
 
         public static void DeleteAll() => values.Clear();
     }
@@ -65,8 +59,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute() { }
-
         public SpaceAttribute(float height) { }
     }
 
@@ -110,9 +102,6 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        /// <summary>Host side: the last trigger set.</summary>
-        public string LastTrigger { get; private set; }
-
-        public void SetTrigger(string name) => LastTrigger = name;
+        public void SetTrigger(string name) { }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Unity UI: UnityEngine.UI (Graphic, Image, Button, Slider, GridLayoutGroup), Canvas and
 // CanvasGroup (namespace UnityEngine, as in Unity), UnityEngine.EventSystems' click interface and
 // UnityEngine.Events (UnityEvent, UnityAction).
-using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -19,7 +18,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        public Color color { get; set; } = Color.white;
+        public Color color { get; set; } = new Color(1, 1, 1, 1);
 
         public bool raycastTarget { get; set; } = true;
     }
@@ -33,16 +32,14 @@ namespace UnityEngine.UI
 
     public class Button : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
-
-        public UnityEvent onClick { get; set; } = new UnityEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Slider : MonoBehaviour
     {
         float current;
 
-        public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
+        public UnityEvent<float> onValueChanged { get; } = new UnityEvent<float>();
 
         /// <summary>Setting a different value fires onValueChanged with it (no clamping).</summary>
         public float value
@@ -74,10 +71,7 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public class PointerEventData
-    {
-        public PointerEventData(object eventSystem = null) { }
-    }
+    public class PointerEventData { }
 }
 
 namespace UnityEngine.Events
@@ -86,17 +80,11 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    [Serializable]
-    public abstract class UnityEventBase { }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => calls.Add(call);
-
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke()
         {
@@ -104,14 +92,11 @@ namespace UnityEngine.Events
         }
     }
 
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-
-        public void RemoveAllListeners() => calls.Clear();
 
         public void Invoke(T0 arg0)
         {
