@@ -220,4 +220,16 @@ public class RuleTests : GameTest
         Assert.NotEqual(LudoGameManager.GameState.GameFinished, Game.CurrentGameState);
         Assert.Equal("Bob has disconnected.", Text("FaderMessageText"));
     }
+
+    [Fact]
+    public void AGameThatFillsAfterAPlayerLeftSeatsEveryoneInRoomOrder()
+    {
+        Run("online 3", "wait 0.3", "remote Ann", "wait 0.3", "remote Ben", "wait 0.3", "leave Ben", "wait 1",
+            "remote Cid", "wait 8.5");
+        Assert.Equal("You", Text("RedPlayerNameText"));
+        Assert.Equal("Ann", Text("GreenPlayerNameText"));
+        Assert.Equal("Cid", Text("YellowPlayerNameText"));
+        Assert.Equal(Game.LocalPlayer, Game.CurrentPlayerTurn);
+        Assert.Equal(LudoGameManager.GameState.TurnRollingDice, Game.CurrentGameState);
+    }
 }

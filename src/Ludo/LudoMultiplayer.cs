@@ -81,7 +81,11 @@ namespace Ludo
 
 
             PhotonNetwork.CurrentRoom.SetCustomProperties(hash);
-            foreach (var p in PhotonNetwork.CurrentRoom.Players)
+            // seats 1 to N in the order of the actor numbers, so every client seats everyone alike
+            var RoomPlayers = new Dictionary<int, Photon.Realtime.Player>();
+            foreach (var p in PhotonNetwork.CurrentRoom.Players.OrderBy(p => p.Key))
+                RoomPlayers.Add(RoomPlayers.Count + 1, p.Value);
+            foreach (var p in RoomPlayers)
             {
                 if (p.Value.UserId == PhotonNetwork.LocalPlayer.UserId)
                 {
@@ -116,22 +120,22 @@ namespace Ludo
             {
                 if (PlayerPrefs.GetString("ludoteamcolor").Equals("red"))
                 {
-                    Spawn2Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Red,
+                    Spawn2Players(RoomPlayers, Player.TeamColor.Red,
                         Player.TeamColor.Yellow); //red and yellow
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("green"))
                 {
-                    Spawn2Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Green,
+                    Spawn2Players(RoomPlayers, Player.TeamColor.Green,
                         Player.TeamColor.Blue); //green and blue
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("yellow"))
                 {
-                    Spawn2Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Yellow,
+                    Spawn2Players(RoomPlayers, Player.TeamColor.Yellow,
                         Player.TeamColor.Red); //yellow and red
                 }
                 else
                 {
-                    Spawn2Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Blue,
+                    Spawn2Players(RoomPlayers, Player.TeamColor.Blue,
                         Player.TeamColor.Green); //blue and green
                 }
 
@@ -142,22 +146,22 @@ namespace Ludo
             {
                 if (PlayerPrefs.GetString("ludoteamcolor").Equals("red"))
                 {
-                    Spawn3Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Red, Player.TeamColor.Green,
+                    Spawn3Players(RoomPlayers, Player.TeamColor.Red, Player.TeamColor.Green,
                         Player.TeamColor.Yellow); //red and green and yellow
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("green"))
                 {
-                    Spawn3Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Green, Player.TeamColor.Yellow,
+                    Spawn3Players(RoomPlayers, Player.TeamColor.Green, Player.TeamColor.Yellow,
                         Player.TeamColor.Red); //green and yellow and red
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("yellow"))
                 {
-                    Spawn3Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Yellow, Player.TeamColor.Red,
+                    Spawn3Players(RoomPlayers, Player.TeamColor.Yellow, Player.TeamColor.Red,
                         Player.TeamColor.Green); //yellow and red and green
                 }
                 else
                 {
-                    Spawn3Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Blue, Player.TeamColor.Green,
+                    Spawn3Players(RoomPlayers, Player.TeamColor.Blue, Player.TeamColor.Green,
                         Player.TeamColor.Red); //blue and green and red
                 }
 
@@ -168,25 +172,25 @@ namespace Ludo
             {
                 if (PlayerPrefs.GetString("ludoteamcolor").Equals("red"))
                 {
-                    Spawn4Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Red, Player.TeamColor.Green,
+                    Spawn4Players(RoomPlayers, Player.TeamColor.Red, Player.TeamColor.Green,
                         Player.TeamColor.Yellow,
                         Player.TeamColor.Blue); //red and green and yellow and blue
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("green"))
                 {
-                    Spawn4Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Green, Player.TeamColor.Yellow,
+                    Spawn4Players(RoomPlayers, Player.TeamColor.Green, Player.TeamColor.Yellow,
                         Player.TeamColor.Blue,
                         Player.TeamColor.Red); //green and yellow and blue and red
                 }
                 else if (PlayerPrefs.GetString("ludoteamcolor").Equals("yellow"))
                 {
-                    Spawn4Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Yellow, Player.TeamColor.Blue,
+                    Spawn4Players(RoomPlayers, Player.TeamColor.Yellow, Player.TeamColor.Blue,
                         Player.TeamColor.Red,
                         Player.TeamColor.Green); //yellow and blue and red and green
                 }
                 else
                 {
-                    Spawn4Players(PhotonNetwork.CurrentRoom.Players, Player.TeamColor.Blue, Player.TeamColor.Red,
+                    Spawn4Players(RoomPlayers, Player.TeamColor.Blue, Player.TeamColor.Red,
                         Player.TeamColor.Green, Player.TeamColor.Yellow); //blue and red and green and yellow
                 }
 
