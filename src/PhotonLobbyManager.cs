@@ -57,6 +57,7 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
 
     public override void OnDisable()
     {
+        base.OnDisable();
         PhotonNetwork.Disconnect();
     }
 

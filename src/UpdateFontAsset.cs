@@ -12,6 +12,7 @@ public class UpdateFontAsset : MonoBehaviour
     [SerializeField] private List<string> StringInputs;
     [SerializeField] private string DefaultText = "";
     private float _FontSize = -1;
+    private FontStyles _FontStyle;
 
     private void Awake()
     {
@@ -19,6 +20,7 @@ public class UpdateFontAsset : MonoBehaviour
         DefaultFontAsset = _TMP.font;
         DefaultText = _TMP.text;
         _FontSize = _TMP.fontSize;
+        _FontStyle = _TMP.fontStyle;
     }
 
     void Start()
@@ -52,16 +54,17 @@ public class UpdateFontAsset : MonoBehaviour
                     _TMP.font = DefaultFontAsset;
                     _TMP.text = StringInputs[0];
                     _TMP.fontSize = _FontSize;
-
+                    _TMP.fontStyle = _FontStyle;
 
                     break;
                 case 1:
-                    _TMP.font = FontAsset;
                     if (string.IsNullOrEmpty(StringInputs[1]))
                     {
                         print("Null for " + gameObject.name);
                         return;
                     }
+
+                    _TMP.font = FontAsset;
 
                     if ((_TMP.fontStyle & FontStyles.Bold) != 0)
                     {
@@ -70,7 +73,7 @@ public class UpdateFontAsset : MonoBehaviour
 
                     if ((_TMP.fontStyle & FontStyles.UpperCase) != 0)
                     {
-                        _TMP.fontStyle ^= FontStyles.Normal;
+                        _TMP.fontStyle ^= FontStyles.UpperCase;
                     }
 
                     _TMP.text = StringInputs[1];

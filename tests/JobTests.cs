@@ -110,6 +110,16 @@ public class JobTests : GameTest
         locale.OnFontUpdated(0, null);
         Assert.Equal("Ludo", title.text);
         Assert.Equal(36, title.fontSize);
+
+        // A bold text loses its bold in Hindi and gets it back in English.
+        TextMeshProUGUI bold = new GameObject("BoldText").AddComponent<TextMeshProUGUI>();
+        bold.fontStyle = FontStyles.Bold;
+        UpdateFontAsset boldLocale = bold.gameObject.AddComponent<UpdateFontAsset>();
+        boldLocale.SetStringInputs(new[] { "Play", "खेलें" });
+        boldLocale.OnFontUpdated(1, LocaleSelctor.Instance.GetHindiFont());
+        Assert.Equal(FontStyles.Normal, bold.fontStyle);
+        boldLocale.OnFontUpdated(0, null);
+        Assert.Equal(FontStyles.Bold, bold.fontStyle);
     }
 
     [Theory]
@@ -163,6 +173,7 @@ public class JobTests : GameTest
         Player bob = Game.Players[1];
         NetCode.Instance.photonView.RPC("OnDataUpdateRemoteEvent", RpcTarget.All, new object[] { 0, 5, 0, 0, bob.PlayerId });
         Assert.Equal(5, bob.Pawns[1].GetComponent<Pawns>().MovedSteps);
+        Assert.Equal("Square 31", Square("Yellow Pawn 2"));
 
         Run("leave Bob", "wait 0.1");
         Assert.Equal(LudoGameManager.GameState.GameFinished, Game.CurrentGameState);

@@ -79,6 +79,7 @@ public class RuleTests : GameTest
         Assert.Equal("Square 30", Square("Red Pawn 1"));
         Assert.False(killed.IsInitialized);
         Assert.Equal(0, killed.MovedSteps);
+        Assert.Equal(0, yellow.Pawn1MovedSteps);
         Assert.Equal(LudoBoard.Instance.GetYellowSpawnPoints()[0].GetComponent<RectTransform>().anchoredPosition, killed.GetRectTransform().anchoredPosition);
         Assert.Equal(turn, Game.CurrentPlayerTurnIndex);
         Assert.Equal(6 + 30 + 20, red.CurrentScore);

@@ -4,6 +4,7 @@ using Photon.Pun;
 using Photon.Realtime;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -267,6 +268,7 @@ namespace Ludo
                     PawnToMove.GetRectTransform().anchoredPosition = Vector3.Lerp(PawnToMove.GetRectTransform().anchoredPosition,
                               Path[PawnToMove.GetStepsMoved()].GetComponent<RectTransform>().anchoredPosition, (elapsedTime));
                     elapsedTime += Time.deltaTime;
+                    yield return null;
                 }
 
                 PawnToMove.GetRectTransform().anchoredPosition = Path[PawnToMove.GetStepsMoved()].GetComponent<RectTransform>().anchoredPosition;
@@ -400,13 +402,13 @@ namespace Ludo
             if (GameDataManager != null)
             {
                 GameDataManager.AddPlayerNoOfPawnsFinished(FinishedPawn.OwnerPlayer);
+                GameDataManager.AddPlayerScore(FinishedPawn.OwnerPlayer, PawnFinishedScore);
             }
             else
             {
                 FinishedPawn.OwnerPlayer.AddNumberOfPawnsFinished();
             }
 
-            GameDataManager.AddPlayerScore(FinishedPawn.OwnerPlayer, PawnFinishedScore);
             LudoUIManager.Instance.UpdatePlayerScore(FinishedPawn.OwnerPlayer);
 
             //if player has finished all four pawns successfully, game is over for this player, eject player from game
@@ -500,6 +502,8 @@ namespace Ludo
                 return;
 
             CurrentGameState = GameState.GameFinished;
+            // the players still in the game are ranked after those who finished, by score
+            FinishedPlayers.AddRange(ActivePlayers.OrderByDescending(player => player.GetCurrentScore()));
             CheckForWinningPlayer();
 
             LudoUtility.Instance.ShowFaderMessage(LudoUtility.LudoMessage2);
@@ -536,12 +540,13 @@ namespace Ludo
 
             foreach (Player player in Players)
             {
-                if (player.GetLivesRemainging() > 0)
+                if (player.GetLivesRemainging() > 0 && !FinishedPlayers.Contains(player))
                 {
                     TempPlayer.Add(player);
                 }
             }
 
+            FinishedPlayers.AddRange(TempPlayer);
             CheckForWinningPlayer();
         }
 
@@ -573,7 +578,6 @@ namespace Ludo
                 if (player.PlayerId == PlayerId)
                 {
                     player.Pawns[PawnIndex].GetComponent<Pawns>().MovePawn = false;
-                    player.Pawns[PawnIndex].GetComponent<Pawns>().MovedSteps = Steps;
                     
                     if ( player.Pawns[PawnIndex].GetComponent<Pawns>().GetStepsMoved() != Steps)
                     {

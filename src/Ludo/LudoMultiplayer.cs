@@ -1224,6 +1224,7 @@ namespace Ludo
                 LudoGameManager.Instance.Players[CurrentPlayerTurnIndex] == null)
             {
                 LudoGameManager.Instance.HostUpdateTurn(false);
+                return;
             }
 
             if (LudoGameManager.Instance.CurrentPlayerTurnIndex != CurrentPlayerTurnIndex)

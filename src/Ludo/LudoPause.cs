@@ -79,13 +79,12 @@ namespace Ludo
             int sfx = PlayerPrefs.GetInt("sfx", 100);
             int vibrations = PlayerPrefs.GetInt("vibrate", 1);
 
-            // If both volumes are saved as 0, the controls show 50 each and vibration shows On;
-            // nothing is written back to PlayerPrefs here.
+            // If both volumes are saved as 0, the controls show 50 each; nothing is written back to
+            // PlayerPrefs here.
             if (gameSounds == 0 && sfx == 0)
             {
                 gameSounds = 50;
                 sfx = 50;
-                vibrations = 1;
             }
 
             Sounds.value = gameSounds;

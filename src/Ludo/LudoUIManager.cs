@@ -505,6 +505,7 @@ namespace Ludo
                 if (Timer.Instance.ShouldPauseTimer)
                 {
                     yield return null;
+                    continue;
                 }
                 color = Color.Lerp(TurnStartedColor, TurnEndingColor, ElapsedTime / LerpDuration);
                 CurrentActivePlayerTimer.color = color;

@@ -115,8 +115,6 @@ namespace Ludo
                     if (PawnAddedToSquare.OwnerPlayer.GetTeamColor() != Pawn.OwnerPlayer.GetTeamColor())
                     {
                         PawnsToRemove.Add(Pawn);
-                        LudoGameManager.Instance.GameDataManager.AddPlayerScore(PawnAddedToSquare.OwnerPlayer, PawnKillingScore);
-                        LudoUIManager.Instance.UpdatePlayerScore(PawnAddedToSquare.OwnerPlayer);
                     }
                 }
             }
@@ -127,6 +125,8 @@ namespace Ludo
                 {
                     if (Pawn != null && LudoAI.CanKillPawn(this, Pawn.OwnerPlayer.GetTeamColor(), PawnAddedToSquare.OwnerPlayer.GetTeamColor()))
                     {
+                        LudoGameManager.Instance.GameDataManager.AddPlayerScore(PawnAddedToSquare.OwnerPlayer, PawnKillingScore);
+                        LudoUIManager.Instance.UpdatePlayerScore(PawnAddedToSquare.OwnerPlayer);
                         OnPawnKilledEvent(Pawn);
                         RemovePawnFromThisSquare(Pawn);
                         PawnsKilled = true;

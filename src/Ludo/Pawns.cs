@@ -211,6 +211,12 @@ namespace Ludo
             PathSquare.OnPawnKilledEvent += OnPawnKilled;
         }
 
+        private void OnDestroy()
+        {
+            LudoGameManager.PawnFinishedEvent -= OnPawnFinished;
+            PathSquare.OnPawnKilledEvent -= OnPawnKilled;
+        }
+
         /// <summary>
         /// Gets called by the UI directly.
         /// </summary>
@@ -248,8 +254,6 @@ namespace Ludo
         {
             if (MovePawn)
             {
-                // While steps remain, ElapsedTime gains a second deltaTime below, so during a walk
-                // each frame adds twice the frame time.
                 ElapsedTime += Time.deltaTime;
 
                 if (Steps > 0)
@@ -260,14 +264,11 @@ namespace Ludo
                         SetMoveTrigger();
                     }
 
-                    ElapsedTime += Time.deltaTime;
-
-                    // Within the forward step time, and until the pawn sits on EndPos, it is set
-                    // to the point 5% of the way from CurrentPos to EndPos. The fraction is fixed,
-                    // so this gives the same position every frame.
+                    // Within the forward step time, and until the pawn sits on EndPos, it is moved
+                    // from CurrentPos towards EndPos by the part of the step time that has passed.
                     if (ElapsedTime <= LudoGameManager.Instance.PawnForwardStepTime && PawnRectTransform.anchoredPosition != new Vector2(EndPos.x, EndPos.y))
                     {
-                        PawnRectTransform.anchoredPosition = Vector3.Lerp(CurrentPos, EndPos, 0.05f);
+                        PawnRectTransform.anchoredPosition = Vector3.Lerp(CurrentPos, EndPos, ElapsedTime / LudoGameManager.Instance.PawnForwardStepTime);
                     }
                     else
                     {
@@ -456,7 +457,7 @@ namespace Ludo
         {
             if (KilledPawn == this)
             {
-                MovedSteps = 0;
+                AddStepsMoved(-MovedSteps);
                 initialized = false;
             }
         }

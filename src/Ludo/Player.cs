@@ -216,8 +216,8 @@ namespace Ludo
             {
                 Pawns p = item.GetComponent<Pawns>();
 
-                if (ValidPawns.Contains(p)) { item.GetComponentInChildren<PawnTurnHighlights>().ToggleTurnIndicators(true); }
-                else { item.GetComponentInChildren<PawnTurnHighlights>().ToggleTurnIndicators(false); }
+                if (ValidPawns.Contains(p)) { item.GetComponentInChildren<PawnTurnHighlights>(true).ToggleTurnIndicators(true); }
+                else { item.GetComponentInChildren<PawnTurnHighlights>(true).ToggleTurnIndicators(false); }
             }
         }
     }

@@ -127,15 +127,15 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        // Like Unity, only active objects are searched: this one first, then its children depth first.
-        public T GetComponentInChildren<T>()
+        // Like Unity, only active objects are searched unless includeInactive: this one first, then its children depth first.
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            if (!activeInHierarchy) return default;
+            if (!activeInHierarchy && !includeInactive) return default;
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (Transform child in transform.children)
             {
-                found = child.gameObject.GetComponentInChildren<T>();
+                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }
             return default;
@@ -164,7 +164,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
     }
