@@ -235,7 +235,6 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
         Global_MaxPlayers = MaxPlayers;
         SelectedGameType = gameType;
         SetPlayerCustomProperties();
-        Global_MaxPlayers = MaxPlayers;
         PhotonNetwork.JoinRandomRoom(GetRoomFilters(MaxPlayers), 0);
         LocalPlayerUsername.text = "User";
         WaitingPanelManager.Instance.SetupPanels(MaxPlayers, gameType);

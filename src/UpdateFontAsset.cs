@@ -30,7 +30,7 @@ public class UpdateFontAsset : MonoBehaviour
         {
             if (Index == 1)
             {
-                OnFontUpdated((int) Index, LocaleSelctor.Instance.GetHindiFont());
+                OnFontUpdated(Index, LocaleSelctor.Instance.GetHindiFont());
             }
         }
     }

@@ -82,7 +82,6 @@ namespace Ludo
 
         protected void Awake()
         {
-            Instance = null;
             Instance = this;
         }
 
@@ -107,7 +106,7 @@ namespace Ludo
                 return null;
             }
 
-            Player newPlayer = Instantiate(PlayerToSpawn) as Player;
+            Player newPlayer = Instantiate(PlayerToSpawn);
             newPlayer.transform.SetParent(this.Parent.transform);
 
             newPlayer.GetComponent<RectTransform>().localScale = Vector3.one;

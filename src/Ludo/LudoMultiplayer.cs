@@ -544,7 +544,6 @@ namespace Ludo
             LudoGameManager.Instance.LocalPlayer.PlayerId = PlayerToSpawn.UserId;
             LudoGameManager.Instance.LocalPlayer.gameObject.name = "Player ";
             LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.LocalPlayer;
-            LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.LocalPlayer;
             if (EmoteHandler.Instance)
             {
                 EmoteHandler.Instance.SetPlayerID(0, PlayerToSpawn.UserId); //user id is the avatar id as well

@@ -57,10 +57,10 @@ namespace Ludo
 
         public void DisablePersistentMessage()
         {
-            if ((bool)PersistentMessageText)
+            if (PersistentMessageText)
                 PersistentMessageText.text = "";
 
-            if ((bool)PersistentMessageBox)
+            if (PersistentMessageBox)
                 PersistentMessageBox.SetActive(false);
         }
     }
