@@ -49,9 +49,9 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
 
     private void Start()
     {
-        foreach (var VARIABLE in BTN_LeaveGameSearch)
+        foreach (var LeaveButton in BTN_LeaveGameSearch)
         {
-            VARIABLE.onClick.AddListener(LeaveClicked);
+            LeaveButton.onClick.AddListener(LeaveClicked);
         }
     }
 
@@ -111,9 +111,9 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
 
     public override void OnJoinedRoom()
     {
-        foreach (var VARIABLE in BTN_LeaveGameSearch)
+        foreach (var LeaveButton in BTN_LeaveGameSearch)
         {
-            VARIABLE.gameObject.SetActive(true);
+            LeaveButton.gameObject.SetActive(true);
         }
         switch (SelectedGameType)
         {
@@ -175,25 +175,25 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
         {
             CancelInvoke();
             Invoke("StartGameRoom", 4);
-            foreach (var VARIABLE in BTN_LeaveGameSearch)
+            foreach (var LeaveButton in BTN_LeaveGameSearch)
             {
-                VARIABLE.gameObject.SetActive(false);
+                LeaveButton.gameObject.SetActive(false);
             }
         }
         else if (PhotonNetwork.CurrentRoom.PlayerCount == 1)
         {
             CancelInvoke();
-            foreach (var VARIABLE in BTN_LeaveGameSearch)
+            foreach (var LeaveButton in BTN_LeaveGameSearch)
             {
-                VARIABLE.gameObject.SetActive(true);
+                LeaveButton.gameObject.SetActive(true);
             }
         }
         else
         {
             CancelInvoke();
-            foreach (var VARIABLE in BTN_LeaveGameSearch)
+            foreach (var LeaveButton in BTN_LeaveGameSearch)
             {
-                VARIABLE.gameObject.SetActive(true);
+                LeaveButton.gameObject.SetActive(true);
             }
         }
     }
@@ -214,9 +214,9 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
     void RPC_StartRoom(string SceneName)
     {
         SoundsManager.Instance.StopBackgroundSound();
-        foreach (var VARIABLE in BTN_LeaveGameSearch)
+        foreach (var LeaveButton in BTN_LeaveGameSearch)
         {
-            VARIABLE.gameObject.SetActive(false);
+            LeaveButton.gameObject.SetActive(false);
         }
         if (PhotonNetwork.IsMasterClient)
         {
@@ -329,9 +329,9 @@ public class PhotonLobbyManager : MonoBehaviourPunCallbacks
     public void ToggleWaitingForPlayersPopup(bool Active)
     {
         UIManager.Instance.ToggleGameSearchCanvas(Active);
-        foreach (var VARIABLE in BTN_LeaveGameSearch)
+        foreach (var LeaveButton in BTN_LeaveGameSearch)
         {
-            VARIABLE.gameObject.SetActive(false);
+            LeaveButton.gameObject.SetActive(false);
         }
     }
 

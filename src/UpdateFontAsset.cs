@@ -38,9 +38,9 @@ public class UpdateFontAsset : MonoBehaviour
     public void SetStringInputs(string[] Inputs)
     {
         StringInputs = new List<string>();
-        foreach (var VARIABLE in Inputs)
+        foreach (var StringInput in Inputs)
         {
-            StringInputs.Add(VARIABLE);
+            StringInputs.Add(StringInput);
         }
     }
 

@@ -165,9 +165,9 @@ namespace Ludo
             // takes the die that matches its owner.
             if (LudoGameManager.PlayingOnline)
             {
-                Dice[] v = FindObjectsOfType<Dice>();
+                Dice[] dices = FindObjectsOfType<Dice>();
 
-                foreach (var item in v)
+                foreach (var item in dices)
                 {
                     if (item.DiceColor == Player.TeamColor.Red)
                     {
