@@ -642,7 +642,7 @@ namespace Ludo
                 LudoGameManager.Instance.LocalPlayer.PlayerName = "You";
                 LudoGameManager.Instance.LocalPlayer.PlayerId = PlayersToSpawn[1].UserId;
                 LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.LocalPlayer;
-                print($"Spawned {LudoGameManager.Instance.LocalPlayer.PlayerId} at {0}");
+                print($"Spawned {LudoGameManager.Instance.LocalPlayer.PlayerId} at 0");
                 if (EmoteHandler.Instance)
                 {
                     EmoteHandler.Instance.SetPlayerID(0, PlayersToSpawn[1].UserId); //user id is the avatar id as well
@@ -657,7 +657,7 @@ namespace Ludo
                 LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[2].NickName;
                 LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[2].UserId;
                 LudoGameManager.Instance.Players[1] = LudoGameManager.Instance.RemotePlayer;
-                print($"Spawned {LudoGameManager.Instance.RemotePlayer.PlayerId} at {1}");
+                print($"Spawned {LudoGameManager.Instance.RemotePlayer.PlayerId} at 1");
                 if (EmoteHandler.Instance)
                 {
                     EmoteHandler.Instance.SetPlayerID(1,
@@ -674,7 +674,7 @@ namespace Ludo
                 LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[3].NickName;
                 LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[3].UserId;
                 LudoGameManager.Instance.Players[2] = LudoGameManager.Instance.RemotePlayer;
-                print($"Spawned {LudoGameManager.Instance.RemotePlayer.PlayerId} at {2}");
+                print($"Spawned {LudoGameManager.Instance.RemotePlayer.PlayerId} at 2");
                 if (EmoteHandler.Instance)
                 {
                     EmoteHandler.Instance.SetPlayerID(2,
@@ -872,8 +872,8 @@ namespace Ludo
                     LudoGameManager.Instance.PlayerPrefab, Player.TeamColor.Blue,
                     LudoGameManager.Instance.GetPawnSprite(Remote3Color),
                     LudoBoard.Instance.GetBlueSpawnPoints());
-                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[0 + 1].NickName;
-                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[0 + 1].UserId;
+                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[1].NickName;
+                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[1].UserId;
                 LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.RemotePlayer;
 
 
@@ -882,23 +882,23 @@ namespace Ludo
                     LudoGameManager.Instance.GetPawnSprite(LocalPlayerColor),
                     LudoBoard.Instance.GetRedSpawnPoints());
                 LudoGameManager.Instance.LocalPlayer.PlayerName = "You";
-                LudoGameManager.Instance.LocalPlayer.PlayerId = PlayersToSpawn[1 + 1].UserId;
+                LudoGameManager.Instance.LocalPlayer.PlayerId = PlayersToSpawn[2].UserId;
                 LudoGameManager.Instance.Players[1] = LudoGameManager.Instance.LocalPlayer;
                 //----
                 LudoGameManager.Instance.RemotePlayer = LudoGameManager.Instance.SpawnPlayer(
                     LudoGameManager.Instance.PlayerPrefab,
                     Player.TeamColor.Green, LudoGameManager.Instance.GetPawnSprite(Remote1Color),
                     LudoBoard.Instance.GetGreenSpawnPoints());
-                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[2 + 1].NickName;
-                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[2 + 1].UserId;
+                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[3].NickName;
+                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[3].UserId;
                 LudoGameManager.Instance.Players[2] = LudoGameManager.Instance.RemotePlayer;
                 //----
                 LudoGameManager.Instance.RemotePlayer = LudoGameManager.Instance.SpawnPlayer(
                     LudoGameManager.Instance.PlayerPrefab, Player.TeamColor.Yellow,
                     LudoGameManager.Instance.GetPawnSprite(Remote2Color),
                     LudoBoard.Instance.GetYellowSpawnPoints());
-                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[3 + 1].NickName;
-                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[3 + 1].UserId;
+                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[4].NickName;
+                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[4].UserId;
                 LudoGameManager.Instance.Players[3] = LudoGameManager.Instance.RemotePlayer;
                 //---- 
                 LudoUIManager.Instance.InitializeUI(LudoGameManager.Instance.Players[1],
@@ -933,8 +933,8 @@ namespace Ludo
                     LudoGameManager.Instance.PlayerPrefab, Player.TeamColor.Yellow,
                     LudoGameManager.Instance.GetPawnSprite(Remote2Color),
                     LudoBoard.Instance.GetYellowSpawnPoints());
-                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[0 + 1].NickName;
-                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[0 + 1].UserId;
+                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[1].NickName;
+                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[1].UserId;
                 LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.RemotePlayer;
                 //---
                 LudoGameManager.Instance.RemotePlayer = LudoGameManager.Instance.SpawnPlayer(
@@ -975,7 +975,7 @@ namespace Ludo
                     EmoteHandler.Instance.SetPlayerID(1,
                         PlayersToSpawn[4].UserId); //user id is the avatar id as well
                     EmoteHandler.Instance.SetPlayerID(2,
-                        PlayersToSpawn[1 - 0].UserId); //user id is the avatar id as well
+                        PlayersToSpawn[1].UserId); //user id is the avatar id as well
                     EmoteHandler.Instance.SetPlayerID(3,
                         PlayersToSpawn[2].UserId); //user id is the avatar id as well
                 }
@@ -992,8 +992,8 @@ namespace Ludo
                     LudoGameManager.Instance.PlayerPrefab, Player.TeamColor.Green,
                     LudoGameManager.Instance.GetPawnSprite(Remote1Color),
                     LudoBoard.Instance.GetGreenSpawnPoints());
-                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[0 + 1].NickName;
-                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[0 + 1].UserId;
+                LudoGameManager.Instance.RemotePlayer.PlayerName = PlayersToSpawn[1].NickName;
+                LudoGameManager.Instance.RemotePlayer.PlayerId = PlayersToSpawn[1].UserId;
                 LudoGameManager.Instance.Players[0] = LudoGameManager.Instance.RemotePlayer;
                 LudoGameManager.Instance.RemotePlayer = LudoGameManager.Instance.SpawnPlayer(
                     LudoGameManager.Instance.PlayerPrefab, Player.TeamColor.Yellow,
