@@ -396,7 +396,7 @@ namespace Ludo
 
         protected void OnPawnFinishes(Pawns FinishedPawn)
         {
-            LudoUtility.Instance.ShowFaderMessage(LudoUtility.LudoMessage1);
+            LudoUtility.Instance.ShowFaderMessage(LudoUtility.PawnFinishedMessage);
 
             if (GameDataManager != null)
             {
@@ -505,7 +505,7 @@ namespace Ludo
             FinishedPlayers.AddRange(ActivePlayers.OrderByDescending(player => player.GetCurrentScore()));
             CheckForWinningPlayer();
 
-            LudoUtility.Instance.ShowFaderMessage(LudoUtility.LudoMessage2);
+            LudoUtility.Instance.ShowFaderMessage(LudoUtility.GameCompletedMessage);
         }
 
         protected void CheckForWinningPlayer()

@@ -1335,7 +1335,7 @@ namespace Ludo
         public void OnTurnSkipped()
         {
             if (LudoGameManager.Instance.CurrentGameState == LudoGameManager.GameState.GameFinished) return;
-            LudoUtility.Instance.ShowFaderMessage(LudoUtility.LudoMessage12);
+            LudoUtility.Instance.ShowFaderMessage(LudoUtility.SkippedTurnMessage);
             LudoGameManager.Instance.ConsecutiveSixCount = 0;
             LudoGameManager.Instance.HostUpdateTurn(false);
         }

@@ -10,19 +10,19 @@ namespace Ludo
         public static readonly string RED_SCORE = "RED_SCORE";
         public static readonly string BOUNTY_ACTIVE = "BOUNTY_ACTIVE";
 
-        public static readonly string LudoMessage1 = "Pawn has finished!";
-        public static readonly string LudoMessage2 = "Game has been completed!";
-        public static readonly string LudoMessage3 = "There is already an active bounty!";
-        public static readonly string LudoMessage4 = "Select a bet amount first!";
-        public static readonly string LudoMessage5 = "Not enought wallet balance to place bounty!";
-        public static readonly string LudoMessage6 = "Bounty Ending this turn.";
-        public static readonly string LudoMessage7 = "Target has survived the bounty.";
-        public static readonly string LudoMessage8 = "Bounty has successfully been claimed.";
-        public static readonly string LudoMessage9 = "Bounty has been cleared.";
-        public static readonly string LudoMessage10 = "Bounty has been started.";
-        public static readonly string LudoMessage11 = "Bounty Cancelled!";
-        public static readonly string LudoMessage12 = "Skipped Turn";
-        public static readonly string LudoMessage13 = "Waiting for other players.";
+        public static readonly string PawnFinishedMessage = "Pawn has finished!";
+        public static readonly string GameCompletedMessage = "Game has been completed!";
+        public static readonly string BountyAlreadyActiveMessage = "There is already an active bounty!";
+        public static readonly string SelectBetAmountMessage = "Select a bet amount first!";
+        public static readonly string NotEnoughBalanceMessage = "Not enought wallet balance to place bounty!";
+        public static readonly string BountyEndingMessage = "Bounty Ending this turn.";
+        public static readonly string BountySurvivedMessage = "Target has survived the bounty.";
+        public static readonly string BountyClaimedMessage = "Bounty has successfully been claimed.";
+        public static readonly string BountyClearedMessage = "Bounty has been cleared.";
+        public static readonly string BountyStartedMessage = "Bounty has been started.";
+        public static readonly string BountyCancelledMessage = "Bounty Cancelled!";
+        public static readonly string SkippedTurnMessage = "Skipped Turn";
+        public static readonly string WaitingForPlayersMessage = "Waiting for other players.";
         
         [Header("___PERSISTENT MESSAGE___")]
 

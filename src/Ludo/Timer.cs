@@ -99,12 +99,12 @@ namespace Ludo
             }
 
             // At zero the timer pauses itself, skips the turn through LudoMultiplayer, shows the
-            // skip message and refills to 25 seconds. It stays paused until OnTurnUpdated.
+            // waiting message and refills to 25 seconds. It stays paused until OnTurnUpdated.
             if (TurnTimeRemaining <= 0)
             {
                 PauseTimer(true);
                 LudoMultiplayer.Instance.OnTurnSkipped();
-                LudoUtility.Instance.ShowPersistentMessage(LudoUtility.LudoMessage13);
+                LudoUtility.Instance.ShowPersistentMessage(LudoUtility.WaitingForPlayersMessage);
                 TurnTimeRemaining = MaxTurnTime;
             }
             else
